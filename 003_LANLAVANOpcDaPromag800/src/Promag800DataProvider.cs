@@ -44,7 +44,7 @@ namespace LANLAVAN.OpcDa.Promag800
 
         public void Shutdown()
         {
-            string.Format("Shutdown called for provider: {0}", DataProviderName);
+            Log.Info(this, string.Format("Shutdown called for provider: {0}", DataProviderName));
         }
         #endregion
 

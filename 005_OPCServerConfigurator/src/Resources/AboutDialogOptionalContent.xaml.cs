@@ -4,8 +4,13 @@ using System.Runtime.InteropServices;
 
 namespace Resources
 {
-    public class AboutDialogOptionalContent : ResourceDictionary
+    public partial class AboutDialogOptionalContent : ResourceDictionary
     {
+        public AboutDialogOptionalContent()
+        {
+            InitializeComponent();
+        }
+
         [DllImport("shell32.dll")]
         public static extern IntPtr ShellExecute(IntPtr hwnd, string lpOperation, string lpFile, string lpParameters, string lpDirectory, int nShowCmd);
 
