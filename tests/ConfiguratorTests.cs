@@ -152,7 +152,13 @@ namespace OPCServer.Tests
         [Fact]
         public void Update_MergesTheOldPlcSettingsIntoTheNewFileUnderTheOldName()
         {
-            string update = WriteDefinition(Path.Combine(dir, "New.xml"), Plc("Line1", "10.0.0.9", "1"), Plc("Line3", "h3", "3"));
+            string sample = Path.Combine(definitions, "Sample.xml");
+            XDocument old = XDocument.Load(sample);
+            XElement line2 = old.Descendants(XName.Get("plc", "opcExport")).Last();
+            line2.Attribute("user").Remove();
+            line2.Attribute("password").Remove();
+            old.Save(sample);
+            string update = WriteDefinition(Path.Combine(dir, "New.xml"), Plc("Line1", "10.0.0.9", "1"), Plc("Line2", "0.0.0.0", "1"), Plc("Line3", "h3", "3"));
 
             controler.processEvent(EventType.Update);
             Assert.Equal(new[] { "Sample.xml" }, view.Files);
@@ -163,16 +169,21 @@ namespace OPCServer.Tests
 
             IPlcData merged = view.Solution;
             Assert.Equal("Sample", merged.Name);
-            Assert.Equal(new[] { "Line1", "Line3" }, merged.Plcs.Select(p => p.PlcName));
+            Assert.Equal(new[] { "Line1", "Line2", "Line3" }, merged.Plcs.Select(p => p.PlcName));
             Assert.Equal("127.0.0.1", merged.Plcs[0].IpAddress);
             Assert.Equal(12346, merged.Plcs[0].Port);
             Assert.Equal("10", merged.Plcs[0].HistoryID);
-            Assert.Equal("h3", merged.Plcs[1].IpAddress);
+            Assert.Equal("h3", merged.Plcs[2].IpAddress);
 
             merged.serialize(true);
             var saved = new ConnectionDataXml();
-            saved.initialize(Path.Combine(definitions, "Sample.xml"));
-            Assert.Equal(new[] { "Line1", "Line3" }, saved.Plcs.Select(p => p.PlcName));
+            saved.initialize(sample);
+            Assert.Equal(new[] { "Line1", "Line2", "Line3" }, saved.Plcs.Select(p => p.PlcName));
+            // A PLC without user and password keeps its old settings and stays without them.
+            line2 = XDocument.Load(sample).Descendants(XName.Get("plc", "opcExport")).ElementAt(1);
+            Assert.Equal(new[] { "localhost", "12347", "2" }, new[] { "host", "port", "sscpSlaveAddress" }.Select(a => line2.Attribute(a).Value));
+            Assert.Null(line2.Attribute("user"));
+            Assert.Null(line2.Attribute("password"));
         }
 
         [Fact]

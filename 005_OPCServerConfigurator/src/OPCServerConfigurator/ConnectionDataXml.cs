@@ -197,8 +197,8 @@ namespace OPCServerConfigurator
                 new XAttribute("host", newDef.IpAddress),
                 new XAttribute("port", newDef.Port),
                 new XAttribute("sscpSlaveAddress", newDef.SSCPAddress),
-                new XAttribute("user", newDef.UserName),
-                new XAttribute("password", newDef.Password),
+                newDef.UserName == null ? null : new XAttribute("user", newDef.UserName),
+                newDef.Password == null ? null : new XAttribute("password", newDef.Password),
                 new XAttribute("communicationType", "Tcp"),
                 new XAttribute("refreshTimeout", newDef.RefreshTimeout),
                 new XAttribute("maxDataFlow", newDef.MaxDataFlow));
