@@ -49,7 +49,7 @@ namespace OPCServer.Tests
             Assert.False(host.Added.WaitOne(TimeSpan.FromSeconds(55)));
 
             Assert.True(host.Added.WaitOne(TimeSpan.FromSeconds(15)));
-            Assert.Equal("TestDataProvider", host.Name);
+            Assert.Equal(data.Name, host.Name);
             Assert.Equal(Enumerable.Range(1001, 1000), host.Elements.Select(e => e.NodeId));
             Assert.All(host.Elements, e => Assert.Equal("Dynamic.Readable_" + e.NodeId, e.Name));
         }

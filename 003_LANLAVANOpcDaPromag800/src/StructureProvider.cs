@@ -84,7 +84,7 @@ namespace LANLAVAN.OpcDa.Promag800
             // Callback is null if Initialize has not run, and then the dynamic tags are never
             // added.
             if (Callback != null)
-                Callback.AddStructure("TestDataProvider", dataListOut);
+                Callback.AddStructure("Promag800DataProvider", dataListOut);
         }
     }
 }
