@@ -121,19 +121,28 @@ namespace OPCServer.Tests
         }
 
         [Fact]
-        public void Open_UnparsableNumbersFallBack_AndARepeatedNameIsDropped()
+        public void Open_UnparsableNumbersFallBack_AndARepeatedNameIsDropped_WithoutShiftingEdits()
         {
-            WriteDefinition(Path.Combine(definitions, "Odd.xml"), Plc("A", "h", "port", "300", "-1", "x"), Plc("A", "other", "1"));
+            string odd = WriteDefinition(Path.Combine(definitions, "Odd.xml"), Plc("A", "h", "port", "300", "-1", "x"), Plc("A", "other", "1"), Plc("B", "hb", "2"));
 
             controler.processEvent(EventType.Open);
             controler.processEvent(EventType.Open, new object[] { "Odd.xml" });
 
-            PLCDefinition plc = Assert.Single(view.Solutions.Single().Plcs);
+            IPlcData solution = view.Solutions.Single();
+            Assert.Equal(new[] { "A", "B" }, solution.Plcs.Select(p => p.PlcName));
+            PLCDefinition plc = solution.Plcs[0];
             Assert.Equal("h", plc.IpAddress);
             Assert.Equal(12346, plc.Port);
             Assert.Equal(1, plc.SSCPAddress);
             Assert.Equal(100, plc.MaxDataFlow);
             Assert.Equal(1000, plc.RefreshTimeout);
+
+            // The edit of B rewrites B's element, not the dropped repeat of A at the same index.
+            PLCDefinition b = solution.Plcs[1];
+            b.IpAddress = "hb2";
+            solution.setPlcVariable("B", b);
+            solution.serialize(true);
+            Assert.Equal(new[] { "h", "other", "hb2" }, XDocument.Load(odd).Descendants(XName.Get("plc", "opcExport")).Select(p => p.Attribute("host").Value));
         }
 
         [Fact]
@@ -210,6 +219,15 @@ namespace OPCServer.Tests
 
             Assert.Throws<ArgumentException>(() => controler.processEvent(EventType.DefinitionsPath, new object[] { Path.Combine(dir, "missing") }));
             Assert.Equal(other, ConnectionDataXml.MasterPath);
+
+            // A settings file without the folder element gets one.
+            string bare = Path.Combine(dir, "bare.xml");
+            new XDocument(new XElement(XName.Get("settingsOpc", "opcExport"))).Save(bare);
+            var started = new ConnectionControler(bare);
+            started.initialize(view);
+            started.processEvent(EventType.DefinitionsPath, new object[] { definitions });
+            Assert.Equal(definitions, ConnectionDataXml.MasterPath);
+            Assert.Equal(definitions, XDocument.Load(bare).Root.Element(XName.Get("OpcExportFilePath", "opcExport")).Value);
         }
 
         [Fact]

@@ -106,9 +106,9 @@ namespace OPCServerConfigurator
                     DirectoryInfo d = new DirectoryInfo(p[0].ToString());
                     if (!d.Exists)
                         throw new ArgumentException(string.Format("Path {0} doesn't exists", d.FullName));
-                    // This assumes the OpcExportFilePath element exists; when initialize fell back
-                    // to the working directory, it is null here.
-                    __definitionDoc.Root.Element(XName.Get("OpcExportFilePath", "opcExport")).Value = d.FullName;
+                    // Adds the OpcExportFilePath element when initialize fell back to the working
+                    // directory for lack of it.
+                    __definitionDoc.Root.SetElementValue(XName.Get("OpcExportFilePath", "opcExport"), d.FullName);
                     __definitionDoc.Save(__definitionFile);
                     ConnectionDataXml.MasterPath = d.FullName;
                     break;
@@ -204,7 +204,7 @@ namespace OPCServerConfigurator
                         // Each wait may give up after 20 seconds; for restart, stop and start each
                         // get their own 20 seconds.
                         TimeSpan timeout = TimeSpan.FromSeconds(20.0);
-                        if (e == EventType.StopService || e == EventType.RestartService)
+                        if (e == EventType.StopService || (e == EventType.RestartService && sc.Status != ServiceControllerStatus.Stopped))
                         {
                             sc.Stop();
                             sc.WaitForStatus(ServiceControllerStatus.Stopped, timeout);

@@ -92,7 +92,7 @@ namespace OPCServerConfigurator
                  catch { };
 
                  // A later entry with the same PlcName is dropped, so Plcs can be shorter than the
-                 // plc elements. Index-based edits on __new then point at the wrong element.
+                 // plc elements; edits on __new find an entry's element by its name.
                  if (Plcs.Count(i => i.PlcName == d.PlcName) == 0)
                     Plcs.Add(d); 
                  return true;
@@ -106,6 +106,12 @@ namespace OPCServerConfigurator
                 return doc.Root.Element(XName.Get("plcList", "opcExport")).Elements(XName.Get("plc", "opcExport"));
             }
             catch { return new List<XElement>(); }
+        }
+
+        private XElement getPlcConnection(XDocument doc, int indx)
+        {
+            // The first plc element of a name is the one Plcs holds.
+            return getPlcConnections(doc).First(p => (string)p.Attribute("plcName") == Plcs[indx].PlcName);
         }
 
         public string Name
@@ -187,9 +193,9 @@ namespace OPCServerConfigurator
             if ((oldIndx >= 0) && (oldIndx != indx))
                 throw new ArgumentOutOfRangeException(string.Format("Plc with ID {0} is on position {1}. You try to ewrite position {2}", newDef.PlcName, oldIndx, indx));
 
+            XElement el = getPlcConnection(__new, indx);
             Plcs.RemoveAt(indx);
             Plcs.Insert(indx, newDef);
-            XElement el = getPlcConnections(__new).ElementAt(indx);
             // The reference type attribute is kept across the rewrite; every other attribute is
             // rebuilt from newDef, and null UserName or Password are left out.
             XAttribute a = el.Attribute(XName.Get("type", "http://dev.jalmedor.eu/serialization/references"));
@@ -217,14 +223,14 @@ namespace OPCServerConfigurator
             setPlcVariable(indx, newDef);
         }
         /// <summary>
-        /// A negative index is not checked here and makes RemoveAt throw.
+        /// A negative index is not checked here and makes the lookup throw.
         /// </summary>
         public bool removePlcVariable(int indx)
         {
             if (indx >= Plcs.Count)
                 return false;
+            getPlcConnection(__new, indx).Remove();
             Plcs.RemoveAt(indx);
-            getPlcConnections(__new).ElementAt(indx).Remove();
             return true;
         }
         public bool removePlcVariable(string id)

@@ -26,15 +26,15 @@ namespace OPCServerConfigurator
 
         public string HistoryID { set; get; }
         /// <summary>
-        /// IpAddress is compared by calling Equals on it, so a null IpAddress on this instance
-        /// throws. No matching GetHashCode override is shown.
+        /// Every property is compared by value, a null IpAddress included. No matching GetHashCode
+        /// override is shown.
         /// </summary>
         public override bool Equals(object obj)
         {
             if ((obj == null) || obj.GetType() != typeof(PLCDefinition))
                 return false;
             PLCDefinition d = (PLCDefinition)obj;
-            return (this.IpAddress.Equals(d.IpAddress) && this.Password == d.Password &&
+            return (this.IpAddress == d.IpAddress && this.Password == d.Password &&
                     this.PlcName == d.PlcName && this.Port == d.Port &&
                     this.ProxyID == d.ProxyID && this.SSCPAddress == d.SSCPAddress &&
                     this.UserName == d.UserName  && this.MaxDataFlow == d.MaxDataFlow && 

@@ -60,7 +60,7 @@ namespace OPCServerConfigurator
         foreach (ManagementObject mo in mObjects)
         {
           string svcName = mo["Name"] as string;
-          string pathName = mo["PathName"] as string;
+          string pathName = (mo["PathName"] as string) ?? string.Empty;
           // PathName can be wrapped in quotes. Turning the quotes into spaces and trimming leaves
           // a plain path, so "\"C:\x\UAPlus.Net4.exe\"" yields "UAPlus.Net4".
           string fileName = Path.GetFileNameWithoutExtension(pathName.Replace(@"""", " ").Trim());
@@ -563,8 +563,8 @@ namespace OPCServerConfigurator
           try
           {
             // The first attempt does not overwrite. If it fails, the user is asked and the second
-            // attempt forces the rewrite. Any exception from the second attempt is reported by the
-            // outer catch.
+            // attempt forces the rewrite. A No, or any exception from the second attempt, is
+            // reported by the outer catch.
             current.serialize(__rewrite);
           }
           catch (Exception fail)
@@ -573,6 +573,8 @@ namespace OPCServerConfigurator
             {
               if (MessageBox.Show(string.Format(Properties.Resources.RewriteDefinition, current.Name), Properties.Resources.RewriteDefinitionCaption, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) == MessageBoxResult.Yes)
                 current.serialize(true);
+              else
+                throw fail;
             }
             else
               throw fail;
@@ -735,7 +737,7 @@ namespace OPCServerConfigurator
       // Errors from the controller's exit handling are swallowed so they never block closing.
       try
       {
-        if (this.__controler != null && this.__controler.IsInitialized == true)
+        if (!e.Cancel && this.__controler != null && this.__controler.IsInitialized == true)
           this.__controler.processEvent(EventType.Exit, null);
       }
       catch { }

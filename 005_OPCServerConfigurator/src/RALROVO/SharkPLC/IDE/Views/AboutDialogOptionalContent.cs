@@ -170,7 +170,7 @@ namespace RALROVO.SharkPLC.IDE.Views
     }
 
     /// <summary>
-    /// Each DLL or EXE is loaded from the current working directory, not the application folder.
+    /// Each DLL or EXE is loaded from the application folder, not the current working directory.
     /// </summary>
     private void InitializeModules()
     {
@@ -188,7 +188,7 @@ namespace RALROVO.SharkPLC.IDE.Views
           {
             try
             {
-              Assembly asm = Assembly.LoadFile(Path.Combine(Directory.GetCurrentDirectory(), s));
+              Assembly asm = Assembly.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s));
 
               return new { Name = asm.GetName(), Version = asm.GetName().Version };
             }
