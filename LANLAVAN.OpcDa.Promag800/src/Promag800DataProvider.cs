@@ -18,7 +18,7 @@ namespace LANLAVAN.OpcDa.Promag800
 
         public void Initialize(string applicationDataRootFolder, IDataProviderCallback callback, ILogProvider log)
         {
-            Log.Info(this, string.Format("DataProvider: {0} initialized. ApplicationDataRootFolder: {1}", Name, applicationDataRootFolder)); ;
+            Log.Info(this, string.Format("DataProvider: {0} initialized. ApplicationDataRootFolder: {1}", Name, applicationDataRootFolder));
         }
 
         /// <summary>

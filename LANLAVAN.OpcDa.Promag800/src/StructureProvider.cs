@@ -28,7 +28,7 @@ namespace LANLAVAN.OpcDa.Promag800
         private String ApplicationDataRootFolder { get; set; }
         public void Initialize(string applicationDataRootFolder, IDataProvider[] dataProviders, IStructureProviderCallback callback, ILogProvider log)
         {
-            Log.Debug(this, string.Format("StructureProvider: {0} initialized. ApplicationDataRootFolder: {1} - #DataProviders supported: {2}", Name, applicationDataRootFolder, dataProviders.Length)); ;
+            Log.Debug(this, string.Format("StructureProvider: {0} initialized. ApplicationDataRootFolder: {1} - #DataProviders supported: {2}", Name, applicationDataRootFolder, dataProviders.Length));
             ApplicationDataRootFolder = applicationDataRootFolder;//store this for later inspection
             Callback = callback;
         }
@@ -39,7 +39,7 @@ namespace LANLAVAN.OpcDa.Promag800
         /// </summary>
         public void GetStructure(IDataProvider dataProvider, out List<OpcDa.Common.DataTypes.OpcElement> elements)
         {
-            Log.Debug(this, string.Format("GetStructure from {0} called with data provider {1}", Name, dataProvider == null ? "null" : dataProvider.Name)); ;
+            Log.Debug(this, string.Format("GetStructure from {0} called with data provider {1}", Name, dataProvider == null ? "null" : dataProvider.Name));
             
             elements = new List<OpcElement>();
             // Static ids run from 1 to 999, and dynamic ids from 1001 to 2000, so id 1000 is never
@@ -80,11 +80,10 @@ namespace LANLAVAN.OpcDa.Promag800
             for (int i = 1001; i <= 2000; i++)
                 dataListIn.Add(new OpcElement("Dynamic.Readable_" + i, OpcDa.Common.DataTypes.OPCAccess.OPC_READABLE, new XmlQualifiedName("int"), i, i, OpcDa.Common.DataTypes.OPCPropertyID.OPC_PROPERTY_DATATYPE));
             
-            var dataListOut = dataListIn.Elements;
             // Callback is null if Initialize has not run, and then the dynamic tags are never
             // added.
             if (Callback != null)
-                Callback.AddStructure("Promag800DataProvider", dataListOut);
+                Callback.AddStructure("Promag800DataProvider", dataListIn.Elements);
         }
     }
 }
