@@ -87,7 +87,7 @@ namespace Common
         public void Warn(string msg, Exception ex = null)
         {
             if (_level < MessageLevel.WARN) return;
-            Write(string.Format("{0} [W] - {1}", DateTime.Now, msg, ex));
+            Write(string.Format("{0} [W] - {1}", DateTime.Now, msg));
 
             // The exception goes on its own line via ToString, which includes the stack trace.
             if(ex != null)
@@ -117,7 +117,7 @@ namespace Common
         public void Error(string msg, Exception ex = null)
         {
             if (_level < MessageLevel.ERROR) return;
-            Write(string.Format("{0} [E] - {1}", DateTime.Now, msg, ex));
+            Write(string.Format("{0} [E] - {1}", DateTime.Now, msg));
             if (ex != null)
                 Write(string.Format("{0}", ex));
         }
@@ -143,7 +143,7 @@ namespace Common
         public void Debug(string msg, Exception ex = null)
         {
             if (_level < MessageLevel.DEBUG) return;
-            Write(string.Format("{0} [D] - {1}", DateTime.Now, msg, ex));
+            Write(string.Format("{0} [D] - {1}", DateTime.Now, msg));
             if (ex != null)
                 Write(string.Format("{0}", ex));
         }
@@ -168,7 +168,7 @@ namespace Common
         public void Fatal(string msg, Exception ex = null)
         {
             if (_level < MessageLevel.FATAL) return;
-            Write(string.Format("{0} [F] - {1}", DateTime.Now, msg, ex));
+            Write(string.Format("{0} [F] - {1}", DateTime.Now, msg));
             if (ex != null)
                 Write(string.Format("{0}", ex));
         }
@@ -193,7 +193,7 @@ namespace Common
         public void Info(string msg, Exception ex = null)
         {
             if (_level < MessageLevel.INFO) return;
-            Write(string.Format("{0} [I] - {1}", DateTime.Now, msg, ex));
+            Write(string.Format("{0} [I] - {1}", DateTime.Now, msg));
             if (ex != null)
                 Write(string.Format("{0}", ex));
         }
