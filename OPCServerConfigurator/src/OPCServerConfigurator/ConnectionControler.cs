@@ -162,7 +162,7 @@ namespace OPCServerConfigurator
                         DirectoryInfo dd = new DirectoryInfo(ConnectionDataXml.MasterPath);
                         // With no arguments, the folder is rescanned and the cache rebuilt before
                         // the list is shown.
-                        __view.getSolutions(createDefinitionFiles(dd.GetFiles("*.xml")).ToList(), true);
+                        __view.getSolutions(createDefinitionFiles(dd.GetFiles("*.xml")), true);
                         break;
                     }
                     
@@ -189,7 +189,7 @@ namespace OPCServerConfigurator
                     __updateStatus = UpdateStatus.OpenOPCDef;
                     __updateData = null;
                     DirectoryInfo diu = new DirectoryInfo(ConnectionDataXml.MasterPath);
-                    __view.getSolutions(createDefinitionFiles(diu.GetFiles("*.xml")).ToList(), false);
+                    __view.getSolutions(createDefinitionFiles(diu.GetFiles("*.xml")), false);
                     break;
 
                 case EventType.StopService:

@@ -70,10 +70,10 @@ namespace OPCServerConfigurator
                  if (!ushort.TryParse(p.Attribute("port").Value, out port))
                      port = 12346;
                  d.Port = port;
-                 byte flow;
-                 if (!byte.TryParse(p.Attribute("sscpSlaveAddress").Value, out flow))
-                     flow = 1;
-                 d.SSCPAddress = flow;
+                 byte sscpAddress;
+                 if (!byte.TryParse(p.Attribute("sscpSlaveAddress").Value, out sscpAddress))
+                     sscpAddress = 1;
+                 d.SSCPAddress = sscpAddress;
                  if (!ushort.TryParse(p.Attribute("maxDataFlow").Value, out port))
                      port = 100;
                  d.MaxDataFlow = port;
@@ -154,7 +154,7 @@ namespace OPCServerConfigurator
             if (!f.Exists)
                 throw new ArgumentException(string.Format("file '{0}' doesn't exists.", f.FullName));
             // Strips only the last extension: "line.a.xml" becomes "line.a".
-            Name = f.Name.Substring(0, f.Name.Length - (f.Extension.Length > 0 ? f.Extension.Length : 0 ) );
+            Name = f.Name.Substring(0, f.Name.Length - f.Extension.Length);
             initialize(XDocument.Load(f.FullName, LoadOptions.PreserveWhitespace));
         }
         
@@ -172,7 +172,7 @@ namespace OPCServerConfigurator
             if (doc == null)
                 throw new ArgumentNullException("document cannot be null.");
             if ( (doc.Root == null) || !(validateXml(doc)) )
-                throw new ArgumentException(string.Format("invalid document file."));
+                throw new ArgumentException("invalid document file.");
             __doc = doc;                                                    
             // A deep copy, so edits never touch __doc until serialize or reload.
             __new = new XDocument(doc);                                     
