@@ -48,8 +48,8 @@ namespace OPCServerConfigurator
         this.setStatusText(Properties.Resources.ErrInitControler, e.Message);
       }
 
-      WindowsPrincipal pricipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
-      if (pricipal.IsInRole(WindowsBuiltInRole.Administrator))
+      WindowsPrincipal principal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+      if (principal.IsInRole(WindowsBuiltInRole.Administrator))
       {
         ObjectQuery complexQuery = new ObjectQuery("SELECT * FROM Win32_Service");
         ManagementObjectSearcher complexQuerySearcher = new ManagementObjectSearcher(complexQuery);
@@ -292,12 +292,12 @@ namespace OPCServerConfigurator
     }
     public void getSolutions(List<string> files, bool multiselect)
     {
-      var toptions = new OpenSolution(files, multiselect);
-      toptions.Left = this.Left + 10;
-      toptions.Top = this.Top + 10;
+      var dlg = new OpenSolution(files, multiselect);
+      dlg.Left = this.Left + 10;
+      dlg.Top = this.Top + 10;
 
-      if (toptions.ShowDialog() == true && toptions.SelectedFiles.Count > 0)
-        this.callEvent(EventType.Open, toptions.SelectedFiles.Cast<string>().ToArray(), Properties.Resources.ErrProjectLoading);
+      if (dlg.ShowDialog() == true && dlg.SelectedFiles.Count > 0)
+        this.callEvent(EventType.Open, dlg.SelectedFiles.Cast<string>().ToArray(), Properties.Resources.ErrProjectLoading);
     }
     public void openDefinition(string path)
     {
@@ -368,7 +368,7 @@ namespace OPCServerConfigurator
         for (int i = 0; i < this.treeView.Items.Count; i++)
         {
           TreeViewItem ti = this.treeView.Items[i] as TreeViewItem;
-          current = (ti).DataContext as IPlcData;
+          current = ti.DataContext as IPlcData;
           if (current != null && current.Name == data.Name)
           {
             // The list entry at the same index is replaced, which keeps the list order aligned
@@ -442,7 +442,7 @@ namespace OPCServerConfigurator
 
       // Selected is a routed event, so it also reaches the parent when a child controller is
       // selected. The panel is cleared only when the solution node itself was chosen.
-      if (!(ti.Items.Cast<TreeViewItem>() ?? new List<TreeViewItem>()).Any(i => i.IsSelected))
+      if (!ti.Items.Cast<TreeViewItem>().Any(i => i.IsSelected))
         this.clearEditPanel();
     }
     private void Ti_Selected(object sender, RoutedEventArgs e)
@@ -737,7 +737,7 @@ namespace OPCServerConfigurator
       // Errors from the controller's exit handling are swallowed so they never block closing.
       try
       {
-        if (!e.Cancel && this.__controler != null && this.__controler.IsInitialized == true)
+        if (!e.Cancel && this.__controler != null && this.__controler.IsInitialized)
           this.__controler.processEvent(EventType.Exit, null);
       }
       catch { }
