@@ -141,7 +141,7 @@ namespace RALROVO.Controls.Wpf
         }
 
 
-        #region Assembly methodos
+        #region Assembly methods
 
         /// <summary>
         /// Returns an empty string when the entry assembly has no product attribute; only the first

@@ -58,13 +58,13 @@ namespace RALROVO.SharkPLC.IDE.Views
       const string DEFAULTCULTURE = CS;
 
       // Načtení souboru pro regionální nastavení
-      Uri uriUnitedStates = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/Licenses/Licenses." + (CS) + ".txt");
+      Uri uriCulture = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/Licenses/Licenses." + CS + ".txt");
 
       // Načtení souboru pro výchozí regionální nastavení
-      Uri uriDefault = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/Licenses/Licenses." + (DEFAULTCULTURE) + ".txt");
+      Uri uriDefault = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/Licenses/Licenses." + DEFAULTCULTURE + ".txt");
 
       // Získání souborů
-      if (!GetLicences(uriUnitedStates))
+      if (!GetLicences(uriCulture))
         GetLicences(uriDefault);
     }
 
@@ -111,13 +111,13 @@ namespace RALROVO.SharkPLC.IDE.Views
       const string DEFAULTCULTURE = CS;
 
       // Načtení souboru pro regionální nastavení
-      Uri uriUnitedStates = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/ReleaseNotesFiles/ReleaseNotes." + (CS) + ".txt");
+      Uri uriCulture = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/ReleaseNotesFiles/ReleaseNotes." + CS + ".txt");
 
       // Načtení souboru pro výchozí regionální nastavení
-      Uri uriDefault = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/ReleaseNotesFiles/ReleaseNotes." + (DEFAULTCULTURE) + ".txt");
+      Uri uriDefault = new Uri(@"pack://application:,,,/OPCServerConfigurator;component/Resources/ReleaseNotesFiles/ReleaseNotes." + DEFAULTCULTURE + ".txt");
 
       // Získání souborů
-      if (!GetReleaseNotesAndVersion(uriUnitedStates))
+      if (!GetReleaseNotesAndVersion(uriCulture))
         GetReleaseNotesAndVersion(uriDefault);
     }
 
@@ -145,7 +145,7 @@ namespace RALROVO.SharkPLC.IDE.Views
               // A lone quote character passes both checks and makes Substring throw, which lands
               // in the catch and clears both properties.
               string notesLine = line.Substring(1, line.Length - 2);
-              if (notesLine.StartsWith(VERSION_PARAMETER) == true)
+              if (notesLine.StartsWith(VERSION_PARAMETER))
               {
                 this.Version = notesLine.Substring(VERSION_PARAMETER.Length, notesLine.Length - VERSION_PARAMETER.Length).Trim();
               }
@@ -207,9 +207,7 @@ namespace RALROVO.SharkPLC.IDE.Views
 
     public T GetAttribute<T>(Assembly asm) where T : Attribute
     {
-      object o = Attribute.GetCustomAttribute(asm, typeof(T));
-
-      return (T)o;
+      return (T)Attribute.GetCustomAttribute(asm, typeof(T));
     }
 
     #endregion
